@@ -28,7 +28,7 @@ public class SnakeBehaviour : MonoBehaviour
         gameRunning = true;
         controller = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
         direction = Directions.right;
-        oldDirection = Directions.left ;
+        oldDirection = Directions.right;
         
        
         StartCoroutine(Accelerator());
@@ -69,7 +69,7 @@ public class SnakeBehaviour : MonoBehaviour
     {
         currentPosition = transform.position;
         // A reversal straight into the tail is ignored by keeping the previous heading;
-        // oldDirection starts as left so the first rightward move passes.
+        // oldDirection starts as right, the first heading, so the first move passes.
         if (direction==-oldDirection)
         {
             direction = oldDirection;
