@@ -115,7 +115,7 @@ public class SnakeBehaviour : MonoBehaviour
         {
             Move();
             // The step interval shrinks by 0.005 seconds per food, e.g. from 0.15 to 0.10 after
-            // ten bites; it reaches zero after 30 bites.
+            // ten bites, down to 0.05 after twenty.
             yield return new WaitForSeconds(speed);
         }
     }
@@ -131,7 +131,8 @@ public class SnakeBehaviour : MonoBehaviour
         {
             isGrowing = true;
             controller.ScoreUpdate();
-            speed -= 0.005f;
+            if (speed > 0.05f)
+                speed -= 0.005f;
             Destroy(collision.gameObject);
             AudioManager.instance.Play("Food");
             fdspw.SpawnFood();
