@@ -13,7 +13,7 @@ public class GameController : MonoBehaviour
     /// Space only starts a round while this is false; it never becomes false again, so a new round
     /// needs the scene reload.
     /// </summary>
-    bool gameRuning;
+    bool gameRunning;
    
 
     public GameObject startPanel;
@@ -28,21 +28,21 @@ public class GameController : MonoBehaviour
         startPanel.SetActive(true);
         endPanel.SetActive(false);
         inGameScore.gameObject.SetActive(false);
-        gameRuning = false;
+        gameRunning = false;
     }
 
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            if (!gameRuning)
+            if (!gameRunning)
                 StartGame();
         }
     }
 
     void StartGame()
     {
-        gameRuning = true;
+        gameRunning = true;
         startPanel.SetActive(false);
         inGameScore.gameObject.SetActive(true);        
         spawner.SpawnFood();        
