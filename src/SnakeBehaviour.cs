@@ -18,13 +18,13 @@ public class SnakeBehaviour : MonoBehaviour
 
     GameController controller;
     Vector2 currentPosition;
-    FoodSpawner fdspw;
+    FoodSpawner spawner;
 
     public GameObject tailPrefab;
 
     void Start()
     {
-        fdspw = GameObject.FindGameObjectWithTag("Spawner").GetComponent<FoodSpawner>();
+        spawner = GameObject.FindGameObjectWithTag("Spawner").GetComponent<FoodSpawner>();
         gameRunning = true;
         controller = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
         direction = Directions.right;
@@ -135,7 +135,7 @@ public class SnakeBehaviour : MonoBehaviour
                 speed -= 0.005f;
             Destroy(collision.gameObject);
             AudioManager.instance.Play("Food");
-            fdspw.SpawnFood();
+            spawner.SpawnFood();
             
         }
         else
