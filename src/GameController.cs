@@ -46,7 +46,7 @@ public class GameController : MonoBehaviour
         startPanel.SetActive(false);
         inGameScore.gameObject.SetActive(true);        
         spawner.SpawnFood();        
-        GameObject Snake=Instantiate(SnakePrefab, new Vector2(0f,0), Quaternion.identity);
+        Instantiate(SnakePrefab, new Vector2(0f,0), Quaternion.identity);
 
     }
     /// <summary>
