@@ -8,7 +8,7 @@ public class SnakeBehaviour : MonoBehaviour
     Vector2 direction;
     Vector2 oldDirection;
 
-    float speed = 0.15f;
+    float stepInterval = 0.15f;
 
     List<Transform> tailPos = new List<Transform>();
 
@@ -116,7 +116,7 @@ public class SnakeBehaviour : MonoBehaviour
             Move();
             // The step interval shrinks by 0.005 seconds per food, e.g. from 0.15 to 0.10 after
             // ten bites, down to 0.05 after twenty.
-            yield return new WaitForSeconds(speed);
+            yield return new WaitForSeconds(stepInterval);
         }
     }
 
@@ -131,8 +131,8 @@ public class SnakeBehaviour : MonoBehaviour
         {
             isGrowing = true;
             controller.ScoreUpdate();
-            if (speed > 0.05f)
-                speed -= 0.005f;
+            if (stepInterval > 0.05f)
+                stepInterval -= 0.005f;
             Destroy(collision.gameObject);
             AudioManager.instance.Play("Food");
             spawner.SpawnFood();
